@@ -1,0 +1,9 @@
+/// <summary>
+/// What every ad loader tells its caller: whether an ad is ready, and which platform serves it.
+/// </summary>
+public interface IPlatfromFeed
+{
+    bool AdvPlaIsRead();
+
+    EnumClass.AdvPlatfrom GetAdvPlatfrom();
+}
