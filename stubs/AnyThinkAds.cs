@@ -323,6 +323,8 @@ namespace AnyThinkAds.Api
                 return;
             }
             shownViews[placementId] = anyThinkNativeAdView;
+            ATNativeItemProperty parent = anyThinkNativeAdView.config.parentProperty;
+            UnityEngine.Debug.Log("ATNativeAd shows " + placementId + " at x=" + parent.x + ",y=" + parent.y + ",w=" + parent.width + ",h=" + parent.height);
             listener?.onAdImpressed(placementId, info);
         }
 
@@ -331,14 +333,8 @@ namespace AnyThinkAds.Api
             if (shownViews.TryGetValue(placementId, out ATNativeAdView shown) && shown == anyThinkNativeAdView)
             {
                 shownViews.Remove(placementId);
+                UnityEngine.Debug.Log("ATNativeAd removes " + placementId);
             }
-        }
-
-        /// <summary>The view on the screen for this placement, if any: what a player would see.</summary>
-        public ATNativeAdView shownAdView(string placementId)
-        {
-            shownViews.TryGetValue(placementId, out ATNativeAdView shown);
-            return shown;
         }
     }
 

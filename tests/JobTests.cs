@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using AnyThinkAds.Api;
 using UnityEngine;
 using Xunit;
 
@@ -65,12 +64,12 @@ public class JobTests : SceneTest
         flowAd.ShowFlowAd(100);
 
         int height = (int)(Screen.height * 0.38f);
-        Assert.Equal(Screen.height - height - 100 + 20, ATNativeAd.Instance.shownAdView(slotId).config.parentProperty.y);
+        Assert.Contains("ATNativeAd shows " + slotId + " at x=0,y=" + (Screen.height - height - 100 + 20) + ",w=" + Screen.width + ",h=" + height, Output);
         Assert.Equal("{\"adType\":\"flow\"}", Assert.Single(closes));
         Assert.Contains("report_flowad_show", Output);
         Assert.True(flowAd.AdvPlaIsRead());
         flowAd.DestroyFlowAd();
-        Assert.Null(ATNativeAd.Instance.shownAdView(slotId));
+        Assert.Contains("ATNativeAd removes " + slotId, Output);
     }
 
     [Fact]
