@@ -105,11 +105,13 @@ namespace AnyThinkAds.Api
         internal const string NoPlacementCode = "2001";
         readonly Dictionary<string, string> readyAds = new Dictionary<string, string>();
 
-        internal string Load(string placementId)
+        /// <summary>Makes an ad ready and calls loaded, or calls failed with a code and message.</summary>
+        internal void Load(string placementId, System.Action loaded, System.Action<string, string> failed)
         {
             if (string.IsNullOrEmpty(placementId))
             {
-                return "placement id is empty";
+                failed(NoPlacementCode, "placement id is empty");
+                return;
             }
             ATSDKAPI.customData.TryGetValue(placementId, out Dictionary<string, string> custom);
             double price = 0;
@@ -125,7 +127,7 @@ namespace AnyThinkAds.Api
                 ["network_placement_id"] = "net_" + placementId,
                 ["sub_channel"] = ATSDKAPI.channel,
             }.ToString(Formatting.None);
-            return null;
+            loaded();
         }
 
         internal bool HasReady(string placementId)
@@ -144,8 +146,9 @@ namespace AnyThinkAds.Api
 
         internal string Status(string placementId)
         {
-            JObject status = new JObject { ["isLoading"] = false, ["isReady"] = HasReady(placementId) };
-            if (readyAds.TryGetValue(placementId ?? "", out string adInfo))
+            bool isReady = readyAds.TryGetValue(placementId ?? "", out string adInfo);
+            JObject status = new JObject { ["isLoading"] = false, ["isReady"] = isReady };
+            if (isReady)
             {
                 status["adInfo"] = adInfo;
             }
@@ -171,15 +174,7 @@ namespace AnyThinkAds.Api
 
         public void loadVideoAd(string placementId, Dictionary<string, string> pairs)
         {
-            string error = pool.Load(placementId);
-            if (error == null)
-            {
-                listener?.onRewardedVideoAdLoaded(placementId);
-            }
-            else
-            {
-                listener?.onRewardedVideoAdLoadFail(placementId, AdPool.NoPlacementCode, error);
-            }
+            pool.Load(placementId, () => listener?.onRewardedVideoAdLoaded(placementId), (code, message) => listener?.onRewardedVideoAdLoadFail(placementId, code, message));
         }
 
         public bool hasAdReady(string placementId)
@@ -225,15 +220,7 @@ namespace AnyThinkAds.Api
 
         public void loadInterstitialAd(string placementId, Dictionary<string, object> extra)
         {
-            string error = pool.Load(placementId);
-            if (error == null)
-            {
-                listener?.onInterstitialAdLoad(placementId);
-            }
-            else
-            {
-                listener?.onInterstitialAdLoadFail(placementId, AdPool.NoPlacementCode, error);
-            }
+            pool.Load(placementId, () => listener?.onInterstitialAdLoad(placementId), (code, message) => listener?.onInterstitialAdLoadFail(placementId, code, message));
         }
 
         public bool hasInterstitialAdReady(string placementId)
@@ -304,15 +291,7 @@ namespace AnyThinkAds.Api
 
         public void loadNativeAd(string placementId, Dictionary<string, object> extra)
         {
-            string error = pool.Load(placementId);
-            if (error == null)
-            {
-                listener?.onAdLoaded(placementId);
-            }
-            else
-            {
-                listener?.onAdLoadFail(placementId, AdPool.NoPlacementCode, error);
-            }
+            pool.Load(placementId, () => listener?.onAdLoaded(placementId), (code, message) => listener?.onAdLoadFail(placementId, code, message));
         }
 
         public void renderAdToScene(string placementId, ATNativeAdView anyThinkNativeAdView)

@@ -260,9 +260,9 @@ namespace UnityEngine
         /// <summary>Reads a text asset from the Resources folder beside the program; the path has no extension.</summary>
         public static T Load<T>(string path) where T : Object
         {
-            string file = Path.Combine(AppContext.BaseDirectory, "Resources", path);
-            string found = Directory.Exists(Path.GetDirectoryName(file))
-                ? Directory.GetFiles(Path.GetDirectoryName(file)).FirstOrDefault(f => Path.GetFileNameWithoutExtension(f) == Path.GetFileName(file))
+            string folder = Path.GetDirectoryName(Path.Combine(AppContext.BaseDirectory, "Resources", path));
+            string found = Directory.Exists(folder)
+                ? Directory.GetFiles(folder).FirstOrDefault(f => Path.GetFileNameWithoutExtension(f) == Path.GetFileName(path))
                 : null;
             if (found == null || typeof(T) != typeof(TextAsset))
             {
