@@ -65,9 +65,7 @@ public class AudioCtrl : MonoBehaviour
         AudioSource go = Instantiate(effectsAS, transform);
         go.clip = merge;
         go.Play();
-        // Destroy receives the AudioSource component, not its GameObject, so only the component is
-        // removed.
-        Destroy(go, go.clip.length);
+        Destroy(go.gameObject, go.clip.length);
     }
     //升级时
     public void PlayAppleLevelupAudio()
@@ -79,7 +77,7 @@ public class AudioCtrl : MonoBehaviour
         AudioSource go = Instantiate(effectsAS, transform);
         go.clip = appleLevelup;
         go.Play();
-        Destroy(go, go.clip.length);
+        Destroy(go.gameObject, go.clip.length);
     }
     //开启产出
     public void PlayPickupWaterAudio()
@@ -91,7 +89,7 @@ public class AudioCtrl : MonoBehaviour
         AudioSource go = Instantiate(effectsAS, transform);
         go.clip = pickupWater;
         go.Play();
-        Destroy(go, go.clip.length);
+        Destroy(go.gameObject, go.clip.length);
     }
     //领取时
     public void PlaySellAppleAudio()
@@ -103,7 +101,7 @@ public class AudioCtrl : MonoBehaviour
         AudioSource go = Instantiate(effectsAS, transform);
         go.clip = sellApple;
         go.Play();
-        Destroy(go, go.clip.length);
+        Destroy(go.gameObject, go.clip.length);
     }
     //领取奖励
     public void PlayRewardAudio()
@@ -115,7 +113,7 @@ public class AudioCtrl : MonoBehaviour
         AudioSource go = Instantiate(effectsAS, transform);
         go.clip = reward;
         go.Play();
-        Destroy(go, go.clip.length);
+        Destroy(go.gameObject, go.clip.length);
     }
     //胜利
     public void PlayWinAudio()
@@ -127,6 +125,6 @@ public class AudioCtrl : MonoBehaviour
         AudioSource go = Instantiate(effectsAS,transform);
         go.clip = win;
         go.Play();
-        Destroy(go, go.clip.length);
+        Destroy(go.gameObject, go.clip.length);
     }
 }

@@ -130,7 +130,7 @@ public class EcpmGroupBase
         }
         if (Constant.IsDiffDate(Constant.GetTimeStamp(true), lastTime))
         {
-            resetRequestNum();
+            SharedPreUtils.GetInstance().putInt(REQUEST_NUM_KEY_PREFIX + "_" + getAdType(), 0);
             SharedPreUtils.GetInstance().putstring(key, Constant.GetTimeStamp(true) + "");
             return true;
         }

@@ -122,9 +122,14 @@ public class RewardAd : AdLoaderBase, IPlatfromFeed
                 }
 
             }
-            // checkAdStatus can return null if the ad expires between the ready check and here,
-            // which would throw.
-            ADManager.GetInstance().SetSoltId(checkAdStatus().network_placement_id);
+            // An ad that expired after the ready check has no ad info: the caller gets cbFail(null).
+            ATCallbackInfo adInfo = checkAdStatus();
+            if (adInfo == null)
+            {
+                cbFail?.Invoke(null);
+                return;
+            }
+            ADManager.GetInstance().SetSoltId(adInfo.network_placement_id);
             ATRewardedVideo.Instance.showAd(AdUtils.GetAdSlotId(EnumClass.AdType.reward));
         }
         else

@@ -136,6 +136,9 @@ public class JobTests : SceneTest
         Assert.Same(audioCtrl.merge, mergeCopy.clip);
         Assert.True(mergeCopy.isPlaying);
         Assert.Null(audioCtrl.effectsAS.clip);
+
+        Engine.RunFrame(2f);
+        Assert.Equal(children, audioCtrl.transform.childCount);
     }
 
     [Fact]
