@@ -21,19 +21,19 @@ public class AdController
     /// <summary>
     /// The network that served an ad, from TopOn's network firm id.
     /// </summary>
-    public EnumClass.AdvPlatfrom GetAdvPlatfrom(int network_firm_id)
+    public EnumClass.AdvPlatform GetAdvPlatform(int network_firm_id)
     {
         switch (network_firm_id)
         {
             case 8:
-                return EnumClass.AdvPlatfrom.GDT;
+                return EnumClass.AdvPlatform.GDT;
             case 15:
-                return EnumClass.AdvPlatfrom.CSJ;
+                return EnumClass.AdvPlatform.CSJ;
             case 22:
-                return EnumClass.AdvPlatfrom.Baidu;
+                return EnumClass.AdvPlatform.Baidu;
             case 28:
-                return EnumClass.AdvPlatfrom.Kuaishou;
+                return EnumClass.AdvPlatform.Kuaishou;
         }
-        return EnumClass.AdvPlatfrom.Topon;
+        return EnumClass.AdvPlatform.Topon;
     }
 }

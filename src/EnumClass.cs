@@ -12,7 +12,7 @@ public class EnumClass
         splash
     }
 
-    public enum AdvPlatfrom
+    public enum AdvPlatform
     {
         Topon,
         GDT,

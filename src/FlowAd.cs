@@ -5,12 +5,12 @@ using UnityEngine;
 /// TopOn native feed ad shown as a bottom banner; one listener is registered for the shared native
 /// ad instance.
 /// </summary>
-public class FlowAd : IPlatfromFeed
+public class FlowAd : IPlatformFeed
 {
     private ATNativeCallbackListener callbackListener;
     private ATNativeAdView anyThinkNativeAdView;
 
-    public bool AdvPlaIsRead()
+    public bool AdvPlatformIsReady()
     {
         return ATNativeAd.Instance.hasAdReady(AdUtils.GetAdSlotId(EnumClass.AdType.flow));
     }
@@ -21,16 +21,16 @@ public class FlowAd : IPlatfromFeed
         ATNativeAd.Instance.cleanAdView(AdUtils.GetAdSlotId(EnumClass.AdType.flow), anyThinkNativeAdView);
     }
 
-    public EnumClass.AdvPlatfrom GetAdvPlatfrom()
+    public EnumClass.AdvPlatform GetAdvPlatform()
     {
-        return EnumClass.AdvPlatfrom.Topon;
+        return EnumClass.AdvPlatform.Topon;
     }
 
     public void LoadFlowAd()
     {
         // Skips loading while an ad is already cached, so repeated show calls do not stack
         // requests.
-        if (AdvPlaIsRead())
+        if (AdvPlatformIsReady())
         {
             return;
         }
@@ -51,7 +51,7 @@ public class FlowAd : IPlatfromFeed
 
     public void ShowFlowAd(int posVirtical = 0)
     {
-        if (AdvPlaIsRead())
+        if (AdvPlatformIsReady())
         {
             Debug.Log("信息流的 位置  是  :" + posVirtical);
             Debug.Log("Developer show native....");

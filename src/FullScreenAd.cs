@@ -5,24 +5,24 @@ using UnityEngine;
 /// TopOn full-screen video ad; loads on demand and reports each stage under the full_video event
 /// names.
 /// </summary>
-public class FullScreenAd : IPlatfromFeed
+public class FullScreenAd : IPlatformFeed
 {
     private FullVideoCallBack callback;
 
-    public bool AdvPlaIsRead()
+    public bool AdvPlatformIsReady()
     {
         return ATFullVideoAd.Instance.hasInterstitialAdReady(AdUtils.GetAdSlotId(EnumClass.AdType.fullvideo));
     }
 
-    public EnumClass.AdvPlatfrom GetAdvPlatfrom()
+    public EnumClass.AdvPlatform GetAdvPlatform()
     {
-        return EnumClass.AdvPlatfrom.Topon;
+        return EnumClass.AdvPlatform.Topon;
     }
 
     public void LoadFullScreenAd()
     {
         // Loading is skipped while an ad is ready, so only a show consumes the cached ad.
-        if (AdvPlaIsRead())
+        if (AdvPlatformIsReady())
         {
             return;
         }
@@ -41,7 +41,7 @@ public class FullScreenAd : IPlatfromFeed
 
     public void ShowFullScreenAd()
     {
-        if (AdvPlaIsRead())
+        if (AdvPlatformIsReady())
         {
             Debug.Log("显示插屏,预加载插屏");
             ATFullVideoAd.Instance.showFullVideoAd(AdUtils.GetAdSlotId(EnumClass.AdType.fullvideo));
@@ -64,7 +64,7 @@ class FullVideoCallBack : ATInterstitialAdListener
 
         // Click, show and close events report the network that actually served the ad, mapped from
         // network_firm_id; load events always report topon.
-        MySentManager.GetInstance().reportAppLog("full_report_rewardad_click", AdController.GetInstance().GetAdvPlatfrom(callbackInfo.network_firm_id).ToString(), "full_video", ADManager.GetInstance().adSlot.full_slot_id, "FullScreenAd");
+        MySentManager.GetInstance().reportAppLog("full_report_rewardad_click", AdController.GetInstance().GetAdvPlatform(callbackInfo.network_firm_id).ToString(), "full_video", ADManager.GetInstance().adSlot.full_slot_id, "FullScreenAd");
 
     }
     public void onInterstitialAdClose(string placementId, ATCallbackInfo callbackInfo)
@@ -75,16 +75,16 @@ class FullVideoCallBack : ATInterstitialAdListener
         // The close event always marks the ad complete, whether or not the video finished.
         data.AddField("is_complete", true);
         EventBus.GetInstance().Emit("--ad-close--", data);
-        MySentManager.GetInstance().reportAppLog("full_report_rewardad_complete", AdController.GetInstance().GetAdvPlatfrom(callbackInfo.network_firm_id).ToString(), "full_video", ADManager.GetInstance().adSlot.full_slot_id, "FullScreenAd");
+        MySentManager.GetInstance().reportAppLog("full_report_rewardad_complete", AdController.GetInstance().GetAdvPlatform(callbackInfo.network_firm_id).ToString(), "full_video", ADManager.GetInstance().adSlot.full_slot_id, "FullScreenAd");
 
         // Completion is also reported split by new and old users, using is_new_user == 1 as new.
         if (GameMain.GetInstance().GetGameData().playerInfo.is_new_user == 1)
         {
-            MySentManager.GetInstance().reportAppLog("full_report_rewardad_complete_new_user", AdController.GetInstance().GetAdvPlatfrom(callbackInfo.network_firm_id).ToString(), "full_video", ADManager.GetInstance().adSlot.full_slot_id, "FullScreenAd");
+            MySentManager.GetInstance().reportAppLog("full_report_rewardad_complete_new_user", AdController.GetInstance().GetAdvPlatform(callbackInfo.network_firm_id).ToString(), "full_video", ADManager.GetInstance().adSlot.full_slot_id, "FullScreenAd");
         }
         else
         {
-            MySentManager.GetInstance().reportAppLog("full_report_rewardad_complete_old_user", AdController.GetInstance().GetAdvPlatfrom(callbackInfo.network_firm_id).ToString(), "full_video", ADManager.GetInstance().adSlot.full_slot_id, "FullScreenAd");
+            MySentManager.GetInstance().reportAppLog("full_report_rewardad_complete_old_user", AdController.GetInstance().GetAdvPlatform(callbackInfo.network_firm_id).ToString(), "full_video", ADManager.GetInstance().adSlot.full_slot_id, "FullScreenAd");
         }
 
     }
@@ -113,15 +113,15 @@ class FullVideoCallBack : ATInterstitialAdListener
     {
         Debug.Log("Developer callback onFullVideoAdShow :" + placementId);
         Debug.Log("广告展示成功：当前广告平台：" + callbackInfo.sub_channel + "当前ecpm：" + callbackInfo.adsource_price);
-        MySentManager.GetInstance().reportAppLog("full_report_rewardad_show", AdController.GetInstance().GetAdvPlatfrom(callbackInfo.network_firm_id).ToString(), "full_video", ADManager.GetInstance().adSlot.full_slot_id, "FullScreenAd");
+        MySentManager.GetInstance().reportAppLog("full_report_rewardad_show", AdController.GetInstance().GetAdvPlatform(callbackInfo.network_firm_id).ToString(), "full_video", ADManager.GetInstance().adSlot.full_slot_id, "FullScreenAd");
 
         if (GameMain.GetInstance().GetGameData().playerInfo.is_new_user == 1)
         {
-            MySentManager.GetInstance().reportAppLog("full_report_rewardad_show_new_user", AdController.GetInstance().GetAdvPlatfrom(callbackInfo.network_firm_id).ToString(), "full_video", ADManager.GetInstance().adSlot.full_slot_id, "FullScreenAd");
+            MySentManager.GetInstance().reportAppLog("full_report_rewardad_show_new_user", AdController.GetInstance().GetAdvPlatform(callbackInfo.network_firm_id).ToString(), "full_video", ADManager.GetInstance().adSlot.full_slot_id, "FullScreenAd");
         }
         else
         {
-            MySentManager.GetInstance().reportAppLog("full_report_rewardad_show_old_user", AdController.GetInstance().GetAdvPlatfrom(callbackInfo.network_firm_id).ToString(), "full_video", ADManager.GetInstance().adSlot.full_slot_id, "FullScreenAd");
+            MySentManager.GetInstance().reportAppLog("full_report_rewardad_show_old_user", AdController.GetInstance().GetAdvPlatform(callbackInfo.network_firm_id).ToString(), "full_video", ADManager.GetInstance().adSlot.full_slot_id, "FullScreenAd");
         }
 
     }

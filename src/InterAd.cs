@@ -4,7 +4,7 @@ using UnityEngine;
 /// <summary>
 /// TopOn interstitial ad whose price tier comes from the instl config through AdLoaderBase.
 /// </summary>
-public class InterAd : AdLoaderBase, IPlatfromFeed
+public class InterAd : AdLoaderBase, IPlatformFeed
 {
     private InterstitalCallback callback;
 
@@ -25,14 +25,14 @@ public class InterAd : AdLoaderBase, IPlatfromFeed
         return callbackInfo;
     }
 
-    public bool AdvPlaIsRead()
+    public bool AdvPlatformIsReady()
     {
         return ATInterstitialAd.Instance.hasInterstitialAdReady(AdUtils.GetAdSlotId(EnumClass.AdType.instl));
     }
 
-    public EnumClass.AdvPlatfrom GetAdvPlatfrom()
+    public EnumClass.AdvPlatform GetAdvPlatform()
     {
-        return EnumClass.AdvPlatfrom.Topon;
+        return EnumClass.AdvPlatform.Topon;
     }
 
     protected override string getAdType()
@@ -42,7 +42,7 @@ public class InterAd : AdLoaderBase, IPlatfromFeed
 
     public void LoadInterAd()
     {
-        if (AdvPlaIsRead())
+        if (AdvPlatformIsReady())
         {
             return;
         }
@@ -63,7 +63,7 @@ public class InterAd : AdLoaderBase, IPlatfromFeed
 
     public void ShowInterAd()
     {
-        if (AdvPlaIsRead())
+        if (AdvPlatformIsReady())
         {
             Debug.Log("显示插屏");
             // In debug builds a toast shows the serving network, its ecpm and segment before the
@@ -73,7 +73,7 @@ public class InterAd : AdLoaderBase, IPlatfromFeed
                 var callbackInfo = checkAdStatus();
                 if (callbackInfo != null)
                 {
-                    string adInfo = AdController.GetInstance().GetAdvPlatfrom(callbackInfo.network_firm_id) + ":ecpm=" + callbackInfo.adsource_price + ",level=" + callbackInfo.segment_id;
+                    string adInfo = AdController.GetInstance().GetAdvPlatform(callbackInfo.network_firm_id) + ":ecpm=" + callbackInfo.adsource_price + ",level=" + callbackInfo.segment_id;
                     GameCtrl.GetInstance().OpenToastUI(adInfo, "");
                     Debug.Log(adInfo);
                 }

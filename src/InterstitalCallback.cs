@@ -12,14 +12,14 @@ class InterstitalCallback : ATInterstitialAdListener
         Debug.Log("Developer callback onInterstitialAdClick :" + placementId);
         // The platform comes from network_firm_id, so this needs a non-null callbackInfo from the
         // SDK.
-        MySentManager.GetInstance().reportAppLog("report_interstitial_click", AdController.GetInstance().GetAdvPlatfrom(callbackInfo.network_firm_id).ToString(), "inter", ADManager.GetInstance().adSlot.inter_slot_id, "InsterAd");
+        MySentManager.GetInstance().reportAppLog("report_interstitial_click", AdController.GetInstance().GetAdvPlatform(callbackInfo.network_firm_id).ToString(), "inter", ADManager.GetInstance().adSlot.inter_slot_id, "InsterAd");
         if (GameMain.GetInstance().GetGameData().playerInfo.is_new_user == 1)
         {
-            MySentManager.GetInstance().reportAppLog("report_interstitial_click_new_user", AdController.GetInstance().GetAdvPlatfrom(callbackInfo.network_firm_id).ToString(), "inter", ADManager.GetInstance().adSlot.inter_slot_id, "InsterAd");
+            MySentManager.GetInstance().reportAppLog("report_interstitial_click_new_user", AdController.GetInstance().GetAdvPlatform(callbackInfo.network_firm_id).ToString(), "inter", ADManager.GetInstance().adSlot.inter_slot_id, "InsterAd");
         }
         else
         {
-            MySentManager.GetInstance().reportAppLog("report_interstitial_click_old_user", AdController.GetInstance().GetAdvPlatfrom(callbackInfo.network_firm_id).ToString(), "inter", ADManager.GetInstance().adSlot.inter_slot_id, "InsterAd");
+            MySentManager.GetInstance().reportAppLog("report_interstitial_click_old_user", AdController.GetInstance().GetAdvPlatform(callbackInfo.network_firm_id).ToString(), "inter", ADManager.GetInstance().adSlot.inter_slot_id, "InsterAd");
         }
     }
 
@@ -34,14 +34,14 @@ class InterstitalCallback : ATInterstitialAdListener
         // Listeners on "--ad-close--" get the same event name as the rewarded path and must read
         // adType to tell them apart.
         EventBus.GetInstance().Emit("--ad-close--", jsonObject);
-        MySentManager.GetInstance().reportAppLog("report_interstitial_dismiss", AdController.GetInstance().GetAdvPlatfrom(callbackInfo.network_firm_id).ToString(), "inter", ADManager.GetInstance().adSlot.inter_slot_id, "InsterAd");
+        MySentManager.GetInstance().reportAppLog("report_interstitial_dismiss", AdController.GetInstance().GetAdvPlatform(callbackInfo.network_firm_id).ToString(), "inter", ADManager.GetInstance().adSlot.inter_slot_id, "InsterAd");
         if (GameMain.GetInstance().GetGameData().playerInfo.is_new_user == 1)
         {
-            MySentManager.GetInstance().reportAppLog("report_interstitial_dismiss_new_user", AdController.GetInstance().GetAdvPlatfrom(callbackInfo.network_firm_id).ToString(), "inter", ADManager.GetInstance().adSlot.inter_slot_id, "InsterAd");
+            MySentManager.GetInstance().reportAppLog("report_interstitial_dismiss_new_user", AdController.GetInstance().GetAdvPlatform(callbackInfo.network_firm_id).ToString(), "inter", ADManager.GetInstance().adSlot.inter_slot_id, "InsterAd");
         }
         else
         {
-            MySentManager.GetInstance().reportAppLog("report_interstitial_dismiss_old_user", AdController.GetInstance().GetAdvPlatfrom(callbackInfo.network_firm_id).ToString(), "inter", ADManager.GetInstance().adSlot.inter_slot_id, "InsterAd");
+            MySentManager.GetInstance().reportAppLog("report_interstitial_dismiss_old_user", AdController.GetInstance().GetAdvPlatform(callbackInfo.network_firm_id).ToString(), "inter", ADManager.GetInstance().adSlot.inter_slot_id, "InsterAd");
         }
     }
 
@@ -80,15 +80,15 @@ class InterstitalCallback : ATInterstitialAdListener
         // Records the real eCPM of the ad actually shown, cast from the SDK's price to float.
         AdController.GetInstance().interAd.setLastRealEcpm((float)callbackInfo.adsource_price);
 
-        MySentManager.GetInstance().reportAppLog("report_interstitial_show", AdController.GetInstance().GetAdvPlatfrom(callbackInfo.network_firm_id).ToString(), "inter", ADManager.GetInstance().adSlot.inter_slot_id, "InsterAd");
+        MySentManager.GetInstance().reportAppLog("report_interstitial_show", AdController.GetInstance().GetAdvPlatform(callbackInfo.network_firm_id).ToString(), "inter", ADManager.GetInstance().adSlot.inter_slot_id, "InsterAd");
 
         if (GameMain.GetInstance().GetGameData().playerInfo.is_new_user == 1)
         {
-            MySentManager.GetInstance().reportAppLog("report_interstitial_show_new_user", AdController.GetInstance().GetAdvPlatfrom(callbackInfo.network_firm_id).ToString(), "inter", ADManager.GetInstance().adSlot.inter_slot_id, "InsterAd");
+            MySentManager.GetInstance().reportAppLog("report_interstitial_show_new_user", AdController.GetInstance().GetAdvPlatform(callbackInfo.network_firm_id).ToString(), "inter", ADManager.GetInstance().adSlot.inter_slot_id, "InsterAd");
         }
         else
         {
-            MySentManager.GetInstance().reportAppLog("report_interstitial_show_old_user", AdController.GetInstance().GetAdvPlatfrom(callbackInfo.network_firm_id).ToString(), "inter", ADManager.GetInstance().adSlot.inter_slot_id, "InsterAd");
+            MySentManager.GetInstance().reportAppLog("report_interstitial_show_old_user", AdController.GetInstance().GetAdvPlatform(callbackInfo.network_firm_id).ToString(), "inter", ADManager.GetInstance().adSlot.inter_slot_id, "InsterAd");
         }
 
         Debug.Log("广告展示成功：当前广告平台：" + callbackInfo.sub_channel + "当前ecpm：" + callbackInfo.adsource_price);

@@ -5,7 +5,7 @@ using UnityEngine;
 /// <summary>
 /// Rewarded video loader for the single reward slot from AdUtils.GetAdSlotId.
 /// </summary>
-public class RewardAd : AdLoaderBase, IPlatfromFeed
+public class RewardAd : AdLoaderBase, IPlatformFeed
 {
     ATCallbackListener callbackListener;
 
@@ -54,7 +54,7 @@ public class RewardAd : AdLoaderBase, IPlatfromFeed
     }
 
     //广告是否准备好
-    public bool AdvPlaIsRead()
+    public bool AdvPlatformIsReady()
     {
         if (ATRewardedVideo.Instance.hasAdReady(AdUtils.GetAdSlotId(EnumClass.AdType.reward)))
         {
@@ -64,9 +64,9 @@ public class RewardAd : AdLoaderBase, IPlatfromFeed
     }
 
 
-    public EnumClass.AdvPlatfrom GetAdvPlatfrom()
+    public EnumClass.AdvPlatform GetAdvPlatform()
     {
-        return EnumClass.AdvPlatfrom.Topon;
+        return EnumClass.AdvPlatform.Topon;
     }
 
     protected override string getAdType()
@@ -108,7 +108,7 @@ public class RewardAd : AdLoaderBase, IPlatfromFeed
     /// </summary>
     public void showRewardAd(System.Action<JSONObject> cbComplete = null, System.Action<string> cbFail = null)
     {
-        if (AdvPlaIsRead())
+        if (AdvPlatformIsReady())
         {
             Debug.Log("Developer show video....");
             if (MySentManager.GetInstance().IsDebug())
@@ -116,7 +116,7 @@ public class RewardAd : AdLoaderBase, IPlatfromFeed
                 ATCallbackInfo adlod = checkAdStatus();
                 if (adlod != null)
                 {
-                    string msg = AdController.GetInstance().GetAdvPlatfrom(adlod.network_firm_id) + ":ecpm=" + adlod.adsource_price + ",level=" + adlod.segment_id;
+                    string msg = AdController.GetInstance().GetAdvPlatform(adlod.network_firm_id) + ":ecpm=" + adlod.adsource_price + ",level=" + adlod.segment_id;
                     GameCtrl.GetInstance().OpenToastUI(msg, "");
                     Debug.Log(msg);
                 }
@@ -191,14 +191,14 @@ public class RewardAd : AdLoaderBase, IPlatfromFeed
             // The eCPM is taken at play start, before any reward is granted.
             AdController.GetInstance().rewardAd.setLastRealEcpm((float)callbackInfo.adsource_price);
             Debug.Log("Developer onRewardedVideoAdPlayStart------");
-            MySentManager.GetInstance().reportAppLog("report_rewardad_show", AdController.GetInstance().GetAdvPlatfrom(callbackInfo.network_firm_id).ToString(), "rewardecpm", ADManager.GetInstance().adSlot.reward_slot_id, "RewardAd");
+            MySentManager.GetInstance().reportAppLog("report_rewardad_show", AdController.GetInstance().GetAdvPlatform(callbackInfo.network_firm_id).ToString(), "rewardecpm", ADManager.GetInstance().adSlot.reward_slot_id, "RewardAd");
             if (GameMain.GetInstance().GetGameData().playerInfo.is_new_user == 1)
             {
-                MySentManager.GetInstance().reportAppLog("report_rewardad_show_new_user", AdController.GetInstance().GetAdvPlatfrom(callbackInfo.network_firm_id).ToString(), "rewardecpm", ADManager.GetInstance().adSlot.reward_slot_id, "RewardAd");
+                MySentManager.GetInstance().reportAppLog("report_rewardad_show_new_user", AdController.GetInstance().GetAdvPlatform(callbackInfo.network_firm_id).ToString(), "rewardecpm", ADManager.GetInstance().adSlot.reward_slot_id, "RewardAd");
             }
             else
             {
-                MySentManager.GetInstance().reportAppLog("report_rewardad_show_old_user", AdController.GetInstance().GetAdvPlatfrom(callbackInfo.network_firm_id).ToString(), "rewardecpm", ADManager.GetInstance().adSlot.reward_slot_id, "RewardAd");
+                MySentManager.GetInstance().reportAppLog("report_rewardad_show_old_user", AdController.GetInstance().GetAdvPlatform(callbackInfo.network_firm_id).ToString(), "rewardecpm", ADManager.GetInstance().adSlot.reward_slot_id, "RewardAd");
             }
         }
         /**
@@ -249,7 +249,7 @@ public class RewardAd : AdLoaderBase, IPlatfromFeed
         public void onRewardedVideoAdPlayClicked(string placementId, ATCallbackInfo callbackInfo)
         {
             Debug.Log("Developer onRewardVideoAdPlayClicked------");
-            MySentManager.GetInstance().reportAppLog("report_rewardad_click", AdController.GetInstance().GetAdvPlatfrom(callbackInfo.network_firm_id).ToString(), "rewardecpm", ADManager.GetInstance().adSlot.reward_slot_id, "RewardAd");
+            MySentManager.GetInstance().reportAppLog("report_rewardad_click", AdController.GetInstance().GetAdvPlatform(callbackInfo.network_firm_id).ToString(), "rewardecpm", ADManager.GetInstance().adSlot.reward_slot_id, "RewardAd");
         }
 
         /**
@@ -264,7 +264,7 @@ public class RewardAd : AdLoaderBase, IPlatfromFeed
             Debug.Log("Developer onReward------");
             JSONObject jsonObject = new JSONObject();
             jsonObject.AddField("ad_platform", "topon");
-            jsonObject.AddField("sub_ad_platform", AdController.GetInstance().GetAdvPlatfrom(callbackInfo.network_firm_id).ToString());
+            jsonObject.AddField("sub_ad_platform", AdController.GetInstance().GetAdvPlatform(callbackInfo.network_firm_id).ToString());
             jsonObject.AddField("ecpm", (float)callbackInfo.adsource_price);
             jsonObject.AddField("is_complete", true);
             jsonObject.AddField("adType", EnumClass.AdType.reward.ToString());

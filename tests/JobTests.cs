@@ -12,8 +12,8 @@ public class JobTests : SceneTest
         Engine.RunFrame(0f);
 
         Assert.Contains("初始化成功！", Output);
-        Assert.True(AdController.GetInstance().rewardAd.AdvPlaIsRead());
-        Assert.True(AdController.GetInstance().interAd.AdvPlaIsRead());
+        Assert.True(AdController.GetInstance().rewardAd.AdvPlatformIsReady());
+        Assert.True(AdController.GetInstance().interAd.AdvPlatformIsReady());
         Assert.True(AudioCtrl.GetInstance().bgmAS.isPlaying);
     }
 
@@ -46,10 +46,10 @@ public class JobTests : SceneTest
         interAd.ShowInterAd();
         Assert.Equal("{\"adType\":\"instl\",\"is_complete\":true}", Assert.Single(closes));
         Assert.Contains("report_interstitial_dismiss_new_user", Output);
-        Assert.False(interAd.AdvPlaIsRead());
+        Assert.False(interAd.AdvPlatformIsReady());
 
         interAd.ShowInterAd();
-        Assert.True(interAd.AdvPlaIsRead());
+        Assert.True(interAd.AdvPlatformIsReady());
     }
 
     [Fact]
@@ -60,14 +60,14 @@ public class JobTests : SceneTest
         string slotId = AdUtils.GetAdSlotId(EnumClass.AdType.flow);
 
         flowAd.ShowFlowAd();
-        Assert.True(flowAd.AdvPlaIsRead());
+        Assert.True(flowAd.AdvPlatformIsReady());
         flowAd.ShowFlowAd(100);
 
         int height = (int)(Screen.height * 0.38f);
         Assert.Contains("ATNativeAd shows " + slotId + " at x=0,y=" + (Screen.height - height - 100 + 20) + ",w=" + Screen.width + ",h=" + height, Output);
         Assert.Equal("{\"adType\":\"flow\"}", Assert.Single(closes));
         Assert.Contains("report_flowad_show", Output);
-        Assert.True(flowAd.AdvPlaIsRead());
+        Assert.True(flowAd.AdvPlatformIsReady());
         flowAd.DestroyFlowAd();
         Assert.Contains("ATNativeAd removes " + slotId, Output);
     }
@@ -79,12 +79,12 @@ public class JobTests : SceneTest
         FullScreenAd fullScreenAd = AdController.GetInstance().fullScreenAd;
 
         fullScreenAd.ShowFullScreenAd();
-        Assert.True(fullScreenAd.AdvPlaIsRead());
+        Assert.True(fullScreenAd.AdvPlatformIsReady());
         fullScreenAd.ShowFullScreenAd();
 
         Assert.Equal("{\"adType\":\"fullvideo\",\"is_complete\":true}", Assert.Single(closes));
         Assert.Contains("full_report_rewardad_show_old_user", Output);
-        Assert.False(fullScreenAd.AdvPlaIsRead());
+        Assert.False(fullScreenAd.AdvPlatformIsReady());
     }
 
     [Fact]

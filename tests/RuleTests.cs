@@ -129,7 +129,7 @@ public class RuleTests : SceneTest
 
         Assert.True(failed);
         Assert.Equal("加载视频中", GameCtrl.GetInstance().toastText.text);
-        Assert.True(rewardAd.AdvPlaIsRead());
+        Assert.True(rewardAd.AdvPlatformIsReady());
     }
 
     [Fact]

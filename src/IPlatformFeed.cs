@@ -1,9 +1,9 @@
 /// <summary>
 /// What every ad loader tells its caller: whether an ad is ready, and which platform serves it.
 /// </summary>
-public interface IPlatfromFeed
+public interface IPlatformFeed
 {
-    bool AdvPlaIsRead();
+    bool AdvPlatformIsReady();
 
-    EnumClass.AdvPlatfrom GetAdvPlatfrom();
+    EnumClass.AdvPlatform GetAdvPlatform();
 }
