@@ -6,7 +6,7 @@ using UnityEngine;
 /// </summary>
 public class InterAd : AdLoaderBase, IPlatformFeed
 {
-    private InterstitalCallback callback;
+    private InterstitialCallback callback;
 
     public AnyThinkAds.Api.ATCallbackInfo checkAdStatus()
     {
@@ -48,7 +48,7 @@ public class InterAd : AdLoaderBase, IPlatformFeed
         }
         if (callback == null)
         {
-            callback = new InterstitalCallback();
+            callback = new InterstitialCallback();
             ATInterstitialAd.Instance.setListener(callback);
         }
         //新增层级

@@ -5,7 +5,7 @@ using UnityEngine;
 /// Listener the ad SDK calls for interstitial events; every shown-ad event reports one generic log
 /// plus one tagged new_user or old_user by is_new_user == 1.
 /// </summary>
-class InterstitalCallback : ATInterstitialAdListener
+class InterstitialCallback : ATInterstitialAdListener
 {
     public void onInterstitialAdClick(string placementId, ATCallbackInfo callbackInfo)
     {
