@@ -18,7 +18,7 @@ public class ADManager
     static ADManager instance;
     public AdSlot adSlot = new AdSlot();
     public string trans_uuid;
-    public string solt_id;
+    public string slot_id;
 
     public static ADManager GetInstance()
     {
@@ -34,8 +34,8 @@ public class ADManager
         trans_uuid = uuid;
     }
 
-    public void SetSoltId(string soltId)
+    public void SetSlotId(string slotId)
     {
-        solt_id = soltId;
+        slot_id = slotId;
     }
 }

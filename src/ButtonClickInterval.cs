@@ -10,7 +10,7 @@ public class ButtonClickInterval : MonoBehaviour
     public float intervalV = 1f;
     private Button btn;
     bool isClick;
-    float intervalTiem;
+    float intervalTime;
 
     void OnEnable()
     {
@@ -22,7 +22,7 @@ public class ButtonClickInterval : MonoBehaviour
         GetBtn().onClick.RemoveListener(OnClickBtn);
         // Resetting here keeps the button from staying disabled when the object is re-enabled
         // mid-interval.
-        intervalTiem = 0;
+        intervalTime = 0;
         isClick = false;
         GetBtn().interactable = true;
     }
@@ -32,17 +32,17 @@ public class ButtonClickInterval : MonoBehaviour
         if (isClick)
         {
             // On the first frame of a cooldown this sets the notice flag and emits the event once.
-            if (GameMain.GetInstance().notiveIsPlay == false)
+            if (GameMain.GetInstance().noticeIsPlay == false)
             {
-                GameMain.GetInstance().notiveIsPlay = true;
+                GameMain.GetInstance().noticeIsPlay = true;
                 EventBus.GetInstance().Emit("--notice-is-play--", false);
             }
-            intervalTiem += Time.deltaTime;
+            intervalTime += Time.deltaTime;
             // The button re-enables once the time is strictly over intervalV, e.g. the first frame
             // past 1 second.
-            if (intervalTiem > intervalV)
+            if (intervalTime > intervalV)
             {
-                intervalTiem = 0;
+                intervalTime = 0;
                 isClick = false;
                 btn.interactable = true;
             }
@@ -61,6 +61,6 @@ public class ButtonClickInterval : MonoBehaviour
         AudioCtrl.GetInstance().PlayClickAudio();
         GetBtn().interactable = false;
         isClick = true;
-        intervalTiem = 0;
+        intervalTime = 0;
     }
 }

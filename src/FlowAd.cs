@@ -49,11 +49,11 @@ public class FlowAd : IPlatformFeed
         MySentManager.GetInstance().reportAppLog("report_flowad_request", "topon", "flow", ADManager.GetInstance().adSlot.flow_slot_id, "FlowAd");
     }
 
-    public void ShowFlowAd(int posVirtical = 0)
+    public void ShowFlowAd(int posVertical = 0)
     {
         if (AdvPlatformIsReady())
         {
-            Debug.Log("信息流的 位置  是  :" + posVirtical);
+            Debug.Log("信息流的 位置  是  :" + posVertical);
             Debug.Log("Developer show native....");
             ATNativeConfig nativeConfig = new ATNativeConfig();
             string bgColor = "#ffffff";
@@ -67,13 +67,13 @@ public class FlowAd : IPlatformFeed
             int addRadio = 20;
 
             x = x - w;
-            if (posVirtical != 0)
+            if (posVertical != 0)
             {
                 // The ad takes 38% of screen height; e.g. on a 1920-high screen h is 729 and y is
-                // 1191 when posVirtical is 0.
+                // 1191 when posVertical is 0.
                 h = (int)(Screen.height * 0.38f);
-                // A nonzero posVirtical lifts the ad by that many pixels, less the 20 added back.
-                y = y - h - posVirtical + addRadio;
+                // A nonzero posVertical lifts the ad by that many pixels, less the 20 added back.
+                y = y - h - posVertical + addRadio;
             }
             else
             {

@@ -21,7 +21,7 @@ public class GameData
 public class GameMain : MonoBehaviour
 {
     static GameMain instance;
-    public bool notiveIsPlay;
+    public bool noticeIsPlay;
     GameData gameData = new GameData();
 
     public static GameMain GetInstance()

@@ -129,7 +129,7 @@ public class RewardAd : AdLoaderBase, IPlatformFeed
                 cbFail?.Invoke(null);
                 return;
             }
-            ADManager.GetInstance().SetSoltId(adInfo.network_placement_id);
+            ADManager.GetInstance().SetSlotId(adInfo.network_placement_id);
             ATRewardedVideo.Instance.showAd(AdUtils.GetAdSlotId(EnumClass.AdType.reward));
         }
         else

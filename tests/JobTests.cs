@@ -30,7 +30,7 @@ public class JobTests : SceneTest
         Assert.Equal("CSJ:ecpm=300,level=300", GameCtrl.GetInstance().toastText.text);
         Assert.Equal("{\"ad_platform\":\"topon\",\"sub_ad_platform\":\"CSJ\",\"ecpm\":300.0,\"is_complete\":true,\"adType\":\"reward\"}", Assert.Single(closes));
         Assert.Contains("report_rewardad_show_old_user", Output);
-        Assert.Equal("net_YOUR_TOPON_REWARD_SLOT_ID", ADManager.GetInstance().solt_id);
+        Assert.Equal("net_YOUR_TOPON_REWARD_SLOT_ID", ADManager.GetInstance().slot_id);
         AdController.GetInstance().rewardAd.loadRewardAd();
         Assert.NotEqual(firstTransId, ADManager.GetInstance().trans_uuid);
     }
@@ -150,7 +150,7 @@ public class JobTests : SceneTest
         button.OnPointerClick();
         Assert.False(button.interactable);
         Engine.RunFrame(0.5f);
-        Assert.True(GameMain.GetInstance().notiveIsPlay);
+        Assert.True(GameMain.GetInstance().noticeIsPlay);
         button.OnPointerClick();
         Engine.RunFrame(0.4f);
         Assert.False(button.interactable);
