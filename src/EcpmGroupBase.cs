@@ -100,17 +100,17 @@ public class EcpmGroupBase
     {
         // An absent or empty stored value converts to 0, which is treated as first run and only
         // records today.
-        long lastTime = Convert.ToInt64(SharedPreUtils.GetInstance().getstring(DIFF_DAY_KEY));
+        long lastTime = Convert.ToInt64(SharedPreUtils.GetInstance().getString(DIFF_DAY_KEY));
         if (lastTime == 0)
         {
-            SharedPreUtils.GetInstance().putstring(DIFF_DAY_KEY, Constant.GetTimeStamp(true) + "");
+            SharedPreUtils.GetInstance().putString(DIFF_DAY_KEY, Constant.GetTimeStamp(true) + "");
             return;
         }
         // Crossing into a new day clears the request counters of every ad type, not just this one.
         if (Constant.IsDiffDate(Constant.GetTimeStamp(true), lastTime))
         {
             this.resetRequestNum();
-            SharedPreUtils.GetInstance().putstring(DIFF_DAY_KEY, Constant.GetTimeStamp(true) + "");
+            SharedPreUtils.GetInstance().putString(DIFF_DAY_KEY, Constant.GetTimeStamp(true) + "");
         }
     }
 
@@ -122,16 +122,16 @@ public class EcpmGroupBase
         // Each ad type keeps its own day marker, so the first request per type per day is detected
         // independently of checkDiffDate.
         string key = DIFF_DAY_KEY + "_" + getAdType();
-        long lastTime = Convert.ToInt64(SharedPreUtils.GetInstance().getstring(key));
+        long lastTime = Convert.ToInt64(SharedPreUtils.GetInstance().getString(key));
         if (lastTime == 0)
         {
-            SharedPreUtils.GetInstance().putstring(key, Constant.GetTimeStamp(true) + "");
+            SharedPreUtils.GetInstance().putString(key, Constant.GetTimeStamp(true) + "");
             return true;
         }
         if (Constant.IsDiffDate(Constant.GetTimeStamp(true), lastTime))
         {
             SharedPreUtils.GetInstance().putInt(REQUEST_NUM_KEY_PREFIX + "_" + getAdType(), 0);
-            SharedPreUtils.GetInstance().putstring(key, Constant.GetTimeStamp(true) + "");
+            SharedPreUtils.GetInstance().putString(key, Constant.GetTimeStamp(true) + "");
             return true;
         }
         return false;

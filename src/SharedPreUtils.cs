@@ -27,7 +27,7 @@ public class SharedPreUtils
     }
 
     // null for a key never written
-    public string getstring(string key)
+    public string getString(string key)
     {
         if (!PlayerPrefs.HasKey(key))
         {
@@ -36,7 +36,7 @@ public class SharedPreUtils
         return PlayerPrefs.GetString(key);
     }
 
-    public void putstring(string key, string value)
+    public void putString(string key, string value)
     {
         PlayerPrefs.SetString(key, value);
     }
