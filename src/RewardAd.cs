@@ -36,21 +36,21 @@ public class RewardAd : AdLoaderBase, IPlatformFeed
     /// </summary>
     public bool IsLoading()
     {
-        bool callbackInfo = false;
+        bool isLoading = false;
 
         string statusResult = ATRewardedVideo.Instance.checkAdStatus(AdUtils.GetAdSlotId(EnumClass.AdType.reward));
         JSONObject Result = new JSONObject(statusResult);
         Debug.Log(Result);
         if (Result.HasField("isLoading"))
         {
-            string replacedResultStatus = Result["isLoading"].ToString();
-            if (replacedResultStatus == "true")
+            string isLoadingText = Result["isLoading"].ToString();
+            if (isLoadingText == "true")
             {
-                callbackInfo = true;
+                isLoading = true;
             }
         }
 
-        return callbackInfo;
+        return isLoading;
     }
 
     //广告是否准备好
@@ -113,10 +113,10 @@ public class RewardAd : AdLoaderBase, IPlatformFeed
             Debug.Log("Developer show video....");
             if (MySentManager.GetInstance().IsDebug())
             {
-                ATCallbackInfo adlod = checkAdStatus();
-                if (adlod != null)
+                ATCallbackInfo callbackInfo = checkAdStatus();
+                if (callbackInfo != null)
                 {
-                    string msg = AdController.GetInstance().GetAdvPlatform(adlod.network_firm_id) + ":ecpm=" + adlod.adsource_price + ",level=" + adlod.segment_id;
+                    string msg = AdController.GetInstance().GetAdvPlatform(callbackInfo.network_firm_id) + ":ecpm=" + callbackInfo.adsource_price + ",level=" + callbackInfo.segment_id;
                     GameCtrl.GetInstance().OpenToastUI(msg, "");
                     Debug.Log(msg);
                 }
