@@ -77,7 +77,6 @@ public class ClockInManager{
     //当前時間是不是在0—5點之間
     public bool IsSectionBefore() {
         int curHour = System.DateTime.Now.Hour;
-        int curMinute = System.DateTime.Now.Minute;
         if (curHour < smallLimitHour)
         {
             return true;

@@ -19,7 +19,6 @@ public class InterAd : AdLoaderBase, IPlatformFeed
             // Strips the quotes around the nested object and the backslash escapes so adInfo
             // parses as an object.
             string newJsonStr = result["adInfo"].ToString().Replace("\"{", "{").Replace("}\"", "}").Replace("\\", "");
-            JSONObject adInfo = new JSONObject(newJsonStr, -2, false, false);
             callbackInfo = new AnyThinkAds.Api.ATCallbackInfo(newJsonStr);
         }
         return callbackInfo;

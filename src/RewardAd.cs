@@ -22,9 +22,6 @@ public class RewardAd : AdLoaderBase, IPlatformFeed
             // Strips the quotes around the nested JSON object and all backslashes so the inner
             // text parses as an object, e.g. "{\"a\":1}" becomes {"a":1}.
             string replacedResultStatus = Result["adInfo"].ToString().Replace("\"{", "{").Replace("}\"", "}").Replace("\\","");
-            JSONObject resultObject = new JSONObject(replacedResultStatus);
-
-
             callbackInfo = new ATCallbackInfo(replacedResultStatus);
         }
 
