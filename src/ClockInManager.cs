@@ -103,7 +103,7 @@ public class ClockInManager{
      
         
         // Default time 05:00 is used for hours 0 to 5.
-        int randomHour = 5;
+        int randomHour = smallLimitHour;
         int randomMinute = 0;
         
         if (IsSection(curHour, curMinute))
