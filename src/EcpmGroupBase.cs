@@ -11,7 +11,6 @@ public class EcpmGroupBase
     private static string DIFF_DAY_KEY = "diff_day_key";
     private EcpmGroupBean data;
 
-    [HideInInspector]
     protected virtual string getAdType()
     {
         return "";
