@@ -108,19 +108,18 @@ public class RewardAd : AdLoaderBase, IPlatformFeed
         if (AdvPlatformIsReady())
         {
             Debug.Log("Developer show video....");
+            ATCallbackInfo adInfo = checkAdStatus();
             if (MySentManager.GetInstance().IsDebug())
             {
-                ATCallbackInfo callbackInfo = checkAdStatus();
-                if (callbackInfo != null)
+                if (adInfo != null)
                 {
-                    string msg = AdController.GetInstance().GetAdvPlatform(callbackInfo.network_firm_id) + ":ecpm=" + callbackInfo.adsource_price + ",level=" + callbackInfo.segment_id;
+                    string msg = AdController.GetInstance().GetAdvPlatform(adInfo.network_firm_id) + ":ecpm=" + adInfo.adsource_price + ",level=" + adInfo.segment_id;
                     GameCtrl.GetInstance().OpenToastUI(msg, "");
                     Debug.Log(msg);
                 }
 
             }
             // An ad that expired after the ready check has no ad info: the caller gets cbFail(null).
-            ATCallbackInfo adInfo = checkAdStatus();
             if (adInfo == null)
             {
                 cbFail?.Invoke(null);
